@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class GameMenu : MonoBehaviour
+{
+    public static GameMenu Instance;
+
+    void Awake()
+    {
+        Instance = this;
+    }
+}

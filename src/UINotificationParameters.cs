@@ -1,0 +1,4 @@
+/// <summary>
+/// Where and how large a notification shows.
+/// </summary>
+public enum UINotificationParameters { TopSmall }
