@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TargetArrowNPC : MonoBehaviour
+{
+    public JoinArrow.ColorArrow type;
+}
