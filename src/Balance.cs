@@ -6,8 +6,8 @@ public class Balance : MonoBehaviour {
     Text txt;
 
 	void Start () {
-        // The saved value overrides the 1000 default; with no save GetInt returns 0.
-        balance = PlayerPrefs.GetInt("balance");
+        // The saved value overrides the 1000 default, which stays when there is no save.
+        balance = PlayerPrefs.GetInt("balance", balance);
         this.txt = this.GetComponent<Text>();
         InvokeRepeating("Work", 0f, 0.5f);
     }
