@@ -139,7 +139,10 @@ public class TaxiJob : MonoBehaviour
                 {
                     tr_passenger.gameObject.SetActive(false);
                     stageQuest = STAGE_QUEST.TAKE_PASSENGER;
-                    ShowMessagePassangerGetInTheCar();
+                    if (using_onPassangerGetInTheCar)
+                    {
+                        ShowMessagePassangerGetInTheCar();
+                    }
                 }
             }
         }
