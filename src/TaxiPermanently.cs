@@ -84,11 +84,12 @@ public class TaxiPermanently : MonoBehaviour
             return;
         }
 
-        // A dead passenger freezes the loop: indexPosition is reset to 0 but no new passenger
-        // spawns, and this branch keeps returning every frame.
+        // A dead passenger loses the fare: after delayNextCar a new passenger spawns at the first
+        // pair.
         if (passenger_charLige.CurrentHealth <= 0)
         {
-            indexPosition = 0;
+            indexPosition = -1;
+            isWaitNextCar = true;
             return;
         }
 
