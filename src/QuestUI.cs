@@ -206,7 +206,7 @@ public class QuestUI : MonoBehaviour
         // seconds end.
         if (showDoneText != null)
             StopCoroutine(showDoneText);
-        StartCoroutine(ShowBeginText());
+        showBeginText = StartCoroutine(ShowBeginText());
     }
 
     void DeclineQuestButton_OnClick()
