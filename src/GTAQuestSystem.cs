@@ -95,8 +95,13 @@ public class GTAQuestSystem : MonoBehaviour
         if (OnQuestAvaibaile != null) OnQuestAvaibaile();
     }
 
+    /// <summary>
+    /// Starts the offered quest; after a decline nothing is offered until the next offer.
+    /// </summary>
     public static void AcceptQuest()
     {
+        if (!inst.offered)
+            return;
         inst.running = inst.offered;
         inst.offered = null;
         curQuestTime = inst.running.time;
