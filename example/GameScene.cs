@@ -117,7 +117,7 @@ public static class GameScene
         {
             GameObject g = UI(panel, canvas, 0, panel == "DownPanel" ? -250 : 150, 800, 100, typeof(Image));
             g.GetComponent<Image>().sprite = new Sprite { name = panel };
-            Label(panel.Replace("Panel", "Text"), g.transform, 0, 10);
+            Label(panel.Replace("Panel", "Text"), g.transform, 0, 10).text = panel;
         }
         TextRepainter repainter = Obj("TextRepainter", null, 0, 0, typeof(TextRepainter)).GetComponent<TextRepainter>();
         FieldInfo Field(string name) => typeof(TextRepainter).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);

@@ -79,14 +79,16 @@ public static class Program
     {
         foreach (Text text in Object.FindObjectsOfType<Text>())
             Console.WriteLine("text " + text.name + ": \"" + text.text + "\" " + text.color);
-        foreach (Button button in Object.FindObjectsOfType<Button>())
-            Console.WriteLine("button " + button.name);
+        foreach (Image image in Object.FindObjectsOfType<Image>())
+            if (image.enabled)
+                Console.WriteLine("image " + image.name + " " + image.sprite + " " + image.color);
         foreach (Transform t in Object.FindObjectsOfType<Transform>())
         {
             if (t is RectTransform)
                 continue;
             TargetArrowNPC arrow = t.GetComponent<TargetArrowNPC>();
-            Console.WriteLine(t.name + " " + t.position + (arrow ? " arrow " + arrow.type : ""));
+            Animator animator = t.GetComponent<Animator>();
+            Console.WriteLine(t.name + " " + t.position + (arrow ? " arrow " + arrow.type : "") + (animator ? " MachineGunMode " + animator.GetBool("MachineGunMode") : ""));
         }
     }
 }
