@@ -119,7 +119,6 @@ public class GTAQuestSystem : MonoBehaviour
     public void QuestCompleted(BaseQuest quest, bool success)
     {
         running = null;
-        curQuestTime = 0;
         if (OnQuestCompleted != null) OnQuestCompleted(success);
         if (success)
         {
