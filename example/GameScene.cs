@@ -45,10 +45,11 @@ public static class GameScene
 
         Text Label(string name, Transform parent, float x = 0, float y = 0) => UI(name, parent, x, y, 300, 30, typeof(Text)).GetComponent<Text>();
 
-        Button Btn(string name, Transform parent, UnityAction onClick)
+        Button Btn(string name, Transform parent, UnityAction onClick = null)
         {
             Button button = UI(name, parent, 0, 0, 160, 40, typeof(Image), typeof(Button)).GetComponent<Button>();
-            button.onClick.AddListener(onClick);
+            if (onClick != null)
+                button.onClick.AddListener(onClick);
             return button;
         }
 
@@ -67,12 +68,13 @@ public static class GameScene
 
         // The canvas, its buttons and texts.
         Transform canvas = UI("Canvas", null, 0, 0, 800, 600).transform;
-        Btn("CarButton", canvas, () => CarEnterBtn.inst.OnClick()).gameObject.AddComponent<CarEnterBtn>();
+        Button carButton = Btn("CarButton", canvas);
+        carButton.onClick.AddListener(carButton.gameObject.AddComponent<CarEnterBtn>().OnClick);
 
         QuestUI questUI = UI("QuestUI", canvas, 0, 0, 800, 600, typeof(QuestUI)).GetComponent<QuestUI>();
         questUI.questButton = Btn("QuestButton", canvas, questUI.QuestButton_OnClick);
         questUI.infoButton = Btn("InfoButton", canvas, questUI.InfoButton_OnClick);
-        questUI.waitButton = Btn("WaitButton", canvas, () => { });
+        questUI.waitButton = Btn("WaitButton", canvas);
         questUI.waitTimerText = Label("WaitTimer", canvas);
         questUI.enemyText = Label("EnemyText", canvas);
         questUI.timeText = Label("TimeText", canvas);
@@ -96,7 +98,7 @@ public static class GameScene
 
         Label("Balance", canvas).gameObject.AddComponent<Balance>();
         Label("Patrons", canvas).gameObject.AddComponent<PatronsText>();
-        Button buy = Btn("BuyPatrons", canvas, () => { });
+        Button buy = Btn("BuyPatrons", canvas);
         buy.onClick.AddListener(buy.gameObject.AddComponent<BayPatrons>().OnClick);
 
         GameObject charPanel = UI("CharPanel", canvas, -300, 200, 150, 150, typeof(Image), typeof(BacklightCharacterPanel));

@@ -38,11 +38,15 @@ public class CarEnterBtn : MonoBehaviour
             return;
         }
 
+        float nearest = enterDistance;
         foreach (CarLife c in FindObjectsOfType<CarLife>())
         {
             float distance = Vector3.Distance(c.transform.position, player.transform.position);
-            if (distance <= enterDistance && (!car || distance < Vector3.Distance(car.transform.position, player.transform.position)))
+            if (distance <= nearest)
+            {
+                nearest = distance;
                 car = c;
+            }
         }
         if (!car)
             return;

@@ -102,7 +102,7 @@ namespace UnityEngine
             }
         }
 
-        public static GameObject Find(string name) => all.FirstOrDefault(g => g.name == name && g.InScene && g.activeInHierarchy);
+        public static GameObject Find(string name) => FindObjectsOfType<Transform>().FirstOrDefault(t => t.name == name)?.gameObject;
 
         public void SetActive(bool value)
         {
@@ -296,8 +296,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public static Camera main => GameObject.all.Where(g => g.tag == "MainCamera" && g.InScene && g.activeInHierarchy)
-            .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c is not null);
+        public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.gameObject.tag == "MainCamera");
     }
 
     public class Animator : Behaviour
