@@ -55,8 +55,11 @@ public class TaxiPermanently : MonoBehaviour
 
     private void OnDisable()
     {
-        CarEnterBtn.inst.OnGetInTheCar.RemoveListener(OnGetInTheCar);
-        CarEnterBtn.inst.OnGetOutTheCar.RemoveListener(OnGetOutTheCar);
+        if (carEnterBtn)
+        {
+            carEnterBtn.OnGetInTheCar.RemoveListener(OnGetInTheCar);
+            carEnterBtn.OnGetOutTheCar.RemoveListener(OnGetOutTheCar);
+        }
     }
 
     private void Update()
@@ -68,6 +71,9 @@ public class TaxiPermanently : MonoBehaviour
             carEnterBtn.OnGetOutTheCar.AddListener(OnGetOutTheCar);
             ActiveSubQuest();
         }
+        // No passenger until the hookup above has first run; a button destroyed later does not stop
+        // the fare.
+        if (carEnterBtn is null) return;
 
         // While waiting between fares nothing else runs, so passenger fields from the finished
         // fare are left untouched until ActiveSubQuest replaces them.

@@ -114,14 +114,15 @@ public class TextRepainter : MonoBehaviour
                 }
                 else
                 {
-                    // Recursion ends when the walk goes above the root, where parent becomes null.
-                    ChangeColor(text, (RectTransform)parent.parent);
+                    // Recursion ends when the walk goes above the root or reaches a plain (non-UI)
+                    // transform, where parent becomes null.
+                    ChangeColor(text, parent.parent as RectTransform);
                     //не найден прямой родитель в качестве Image, переходим на уровень выше
                 }
             }
             else
             {
-                ChangeColor(text, (RectTransform)parent.parent);
+                ChangeColor(text, parent.parent as RectTransform);
                 //не найдена текущая панель обходит все дочернии события, переходим на уровень выше
             }
         }
@@ -135,7 +136,7 @@ public class TextRepainter : MonoBehaviour
             // Forced colour is applied first; the panel check below may then set the same colour
             // again.
             if (alwaysRepaint) item.color = _textColor;
-            RectTransform foundParent = (RectTransform)item.rectTransform.parent;
+            RectTransform foundParent = item.rectTransform.parent as RectTransform;
             ChangeColor(item, foundParent);
         }
     }

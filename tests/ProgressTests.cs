@@ -95,9 +95,15 @@ public class ProgressTests : GameTest
     [Fact]
     public void RepaintColoursTheTextsOnAListedPanelOnly()
     {
+        // A world-space sign: UI objects under a plain transform are left as they are.
+        var sign = new GameObject("Sign");
+        var signPanel = new GameObject("SignPanel", typeof(RectTransform));
+        signPanel.transform.SetParent(sign.transform);
+        new GameObject("SignText", typeof(RectTransform), typeof(Text)).transform.SetParent(signPanel.transform);
         Do("wait 0.1", "repaint");
 
         Assert.Equal(new Color(1, 0.8f, 0, 1), Get<Text>("DownText").color);
         Assert.Equal(new Color(1, 1, 1, 1), Get<Text>("TopText").color);
+        Assert.Equal(new Color(1, 1, 1, 1), Get<Text>("SignText").color);
     }
 }
