@@ -49,7 +49,7 @@ public class KillEnemiesJob : MonoBehaviour
                     this.enems[i] = (Transform)Instantiate(NpcAsset.Instance.GetRandomNpc(enemy.npcType),
                                                                 this.transform.position + Vector3.forward * Random.Range(-5f, 5f) + Vector3.right * Random.Range(-5f, 5f),
                                                                 new Quaternion());
-                    ((Transform)enems[i]).GetComponent<AICharacter>().Follow(this.transform.position + Vector3.forward * Random.Range(-5f, 5f) + Vector3.right * Random.Range(-5f, 5f));
+                    enems[i].GetComponent<AICharacter>().Follow(this.transform.position + Vector3.forward * Random.Range(-5f, 5f) + Vector3.right * Random.Range(-5f, 5f));
                 }
 
                 startIndex += count;
@@ -61,7 +61,7 @@ public class KillEnemiesJob : MonoBehaviour
                     this.enems[i] = (Transform)Instantiate(NpcAsset.Instance.GetExactNpc(enemy.keyName),
                                                                 this.transform.position + Vector3.forward * Random.Range(-5f, 5f) + Vector3.right * Random.Range(-5f, 5f),
                                                                 new Quaternion());
-                    ((Transform)enems[i]).GetComponent<AICharacter>().Follow(this.transform.position + Vector3.forward * Random.Range(-5f, 5f) + Vector3.right * Random.Range(-5f, 5f));
+                    enems[i].GetComponent<AICharacter>().Follow(this.transform.position + Vector3.forward * Random.Range(-5f, 5f) + Vector3.right * Random.Range(-5f, 5f));
                 }
 
                 startIndex += count;
