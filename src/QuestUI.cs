@@ -156,8 +156,7 @@ public class QuestUI : MonoBehaviour
 
     void OnQuestCompleted(bool success)
     {
-        var s = success ? completeMsg : failedMsg;
-        UINotification.ShowNotification(GTAQuestSystem.curQuestIcon, s, 3f, false, null, UINotificationParameters.TopSmall);
+        UINotification.ShowNotification(GTAQuestSystem.curQuestIcon, success ? completeMsg : failedMsg, 3f, false, null, UINotificationParameters.TopSmall);
 
         timeText.gameObject.SetActive(false);
         enemyText.gameObject.SetActive(false);

@@ -136,17 +136,16 @@ public class TextRepainter : MonoBehaviour
             // Forced colour is applied first; the panel check below may then set the same colour
             // again.
             if (alwaysRepaint) item.color = _textColor;
-            RectTransform foundParent = item.rectTransform.parent as RectTransform;
-            ChangeColor(item, foundParent);
+            ChangeColor(item, item.rectTransform.parent as RectTransform);
         }
     }
 
     private List<T> FindAllComponents<T>(Transform trns)
     {
-        List<T> RootObjList = new List<T>();
+        List<T> foundComponents = new List<T>();
         if (trns.GetComponent<T>() != null)
         {
-            RootObjList.Add(trns.GetComponent<T>());
+            foundComponents.Add(trns.GetComponent<T>());
         }
         for (int i = 0; i < trns.childCount; i++)
         {
@@ -156,15 +155,14 @@ public class TextRepainter : MonoBehaviour
             Transform ch = trns.GetChild(i);
             if (ch.GetComponent<T>() != null)
             {
-                RootObjList.Add(ch.GetComponent<T>());
+                foundComponents.Add(ch.GetComponent<T>());
             }
-            List<T> lt = FindAllComponents<T>(ch);
-            foreach (T item in lt)
+            foreach (T item in FindAllComponents<T>(ch))
             {
-                RootObjList.Add(item);
+                foundComponents.Add(item);
             }
         }
-        return RootObjList;
+        return foundComponents;
     }
 
     private bool IsInNamelist(string name)
